@@ -33,6 +33,7 @@ public class Golem : MonoBehaviour
         Localscale = Test.transform.localScale;
         EnemyData = GetComponent<EnemyData>();
         Manager = GameObject.Find("Manager").GetComponent<Manager>();
+        BulletHolder = GameObject.Find("**Bullets**").transform;
         Move();
         Shield.SetActive(true);
     }

@@ -57,7 +57,7 @@ public class Manager : MonoBehaviour
     {
         GlobalVolume.profile = InGame;
         GunData = GetComponent<Shoot>();
-        PlayerData = GetComponent<PlayerData>();
+        PlayerData = Player.GetComponent<PlayerData>();
         UpgradeManager = GetComponent<UpgradeManager>();
         // Closing both menus here also resets timeScale to 1 and the InGame profile after a scene
         // load.
@@ -112,8 +112,9 @@ public class Manager : MonoBehaviour
     public void Quit()
     {
         FadeAnimator.Play("FadeIn");
-        // Invoke uses scaled time, so while timeScale is 0 the lobby load waits until time runs
-        // again.
+        // Invoke uses scaled time, so time runs again for the lobby load when quitting from the
+        // pause menu.
+        Time.timeScale = 1;
         Invoke("LoadLobbyScene", 2f);
     }
 

@@ -111,7 +111,7 @@ public class UpgradeManager : MonoBehaviour
 	}
 	public void DamageBoost()
 	{
-		Manager.GetComponent<Movement>().moveSpeed++;
+		Damage++;
 	}
 	public void AttackSpeedBoost()
 	{
