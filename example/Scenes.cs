@@ -81,7 +81,7 @@ public static partial class Scenes
     {
         var g = Engine.Prefab(Go(name, tag: tag));
         var hitEffect = Engine.Prefab(Go("HitEffect"));
-        g.Add<Bullet>(b => { b.DestroyAtTags = destroyAt; b.DestroyTags = new string[0]; b.DestroyEffect = hitEffect; b.effect = effect; b.radius = radius; b.pullForce = pullForce; b.FollowTag = follow; });
+        g.Add<Bullet>(b => { b.Damage = 1; b.DestroyAtTags = destroyAt; b.DestroyTags = new string[0]; b.DestroyEffect = hitEffect; b.effect = effect; b.radius = radius; b.pullForce = pullForce; b.FollowTag = follow; });
         g.Add<Rigidbody2D>(r => r.gravityScale = 0);
         g.Add<CircleCollider2D>(c => { c.radius = 0.2f; c.isTrigger = true; });
         return g;
