@@ -8,7 +8,9 @@ namespace UnityEngine
 {
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
+        internal Vector2 current;
+        /// <summary>A velocity that is not a number is refused, as Unity's physics refuses it.</summary>
+        public Vector2 velocity { get => current; set { if (float.IsFinite(value.x) && float.IsFinite(value.y)) current = value; } }
         public float gravityScale = 1;
         internal Vector2? moveTo;
         public void MovePosition(Vector2 position) => moveTo = position;
@@ -95,7 +97,7 @@ namespace UnityEngine
             var solids = colliders.Where(c => !c.isTrigger && !c.attachedRigidbody).ToList();
             foreach (var body in Engine.All<Rigidbody2D>())
             {
-                body.velocity.y += Gravity * body.gravityScale * dt;
+                body.current.y += Gravity * body.gravityScale * dt;
                 var shape = body.GetComponent<Collider2D>();
                 if (body.moveTo is Vector2 target) { body.transform.position = target; body.moveTo = null; continue; }
                 if (!shape || !shape.enabled || shape.isTrigger) { body.transform.position += (Vector3)(body.velocity * dt); continue; }
@@ -145,7 +147,7 @@ namespace UnityEngine
                     if (alongX) to.x = delta > 0 ? MathF.Min(to.x, c.x - ch.x - h.x) : MathF.Max(to.x, c.x + ch.x + h.x);
                     else to.y = delta > 0 ? MathF.Min(to.y, c.y - ch.y - h.y) : MathF.Max(to.y, c.y + ch.y + h.y);
                     hit.Add(solid);
-                    if (alongX) body.velocity.x = 0; else body.velocity.y = 0;
+                    if (alongX) body.current.x = 0; else body.current.y = 0;
                 }
             }
             body.transform.position += (Vector3)(to - from);
