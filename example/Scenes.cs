@@ -107,6 +107,7 @@ public static partial class Scenes
 
     static void Lobby()
     {
+        Go("Main Camera").Add<Camera>();
         var lobby = Go("LobbyManager").Add<LobbyManager>();
         lobby.FadeAnimator = Go("Fade").Add<Animator>();
         lobby.Menu = Ui("Menu", 960, 540, null, 1920, 1080);

@@ -23,8 +23,10 @@ public class JobTests : Console_
         Assert.Equal(0, Count("ClickSound(Clone)"));
         Run("click Play", "wait 0.04");
         Assert.Equal(1.1f, Find<Button>("Play").transform.localScale.x);
+        Run("aim 10 0", "wait 0.02");
+        Assert.Equal(1f, Find<Button>("Play").transform.localScale.x);
         Assert.Equal(("FadeIn", 2f), (lobby.FadeAnimator.state, lobby.FadeAnimator.speed));
-        Run("wait 0.9");
+        Run("wait 0.88");
         Assert.Equal("Lobby", Engine.scene);
         Run("wait 0.1");
         Assert.Equal("Home", Engine.scene);
@@ -172,6 +174,7 @@ public class JobTests : Console_
         Assert.True(terrain.Background.HasTile(new Vector3Int(34, -21, 0)));
         Assert.NotEmpty(Engine.All<EnemyData>());
         Assert.All(Engine.All<EnemyData>(), e => Assert.Equal("EnemyHolder", e.transform.parent.name));
+        Assert.True(GameObject.Find("**Plants**").transform.childCount > 0);
         var built = terrain.Talaj.cellBounds.max;
         float camera = GameObject.Find("LookAtThis").transform.position.x;
         Run("hold A", "wait 5", "release A");
@@ -272,13 +275,13 @@ public class JobTests : Console_
             Run("press E", "wait 1.1");
             Assert.Equal("Home", Engine.scene);
             var manager = Manager;
-            manager.PickUpGun(Upgrades.Pistol_);
+            manager.gameObject.SendMessage("PickUpGun", Upgrades.Pistol_);
             Run("press E", "wait 0.5");
             Assert.False(manager.GetComponent<Movement>().CanMove);
             Run("wait 0.6");
             Assert.Equal(("Game", manager), (Engine.scene, Manager));
             Assert.Equal(0, At.x, 1);
-            manager.Monolog("Off we go.");
+            manager.gameObject.SendMessage("Monolog", "Off we go.");
             Assert.Equal("Off we go.", Player.Monolog.text);
         }
         finally { System.Console.SetOut(console); }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.GetValueOrDefault(name);
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.GetValueOrDefault(name);
 
         /// <summary>For the host: at seconds into a state, calls a method by name on this animator's object.</summary>
         public Animator On(string stateName, float seconds, string method) { events.Add(new ClipEvent(stateName, seconds, method, null, false)); return this; }

@@ -95,7 +95,7 @@ namespace UnityEngine.UI
         public System.Action onClick, onEnter, onExit;
         bool pointerOver;
 
-        public bool Contains(Vector3 screen)
+        bool Contains(Vector3 screen)
         {
             var size = ((RectTransform)transform).sizeDelta;
             return System.MathF.Abs(screen.x - transform.position.x) <= size.x / 2 && System.MathF.Abs(screen.y - transform.position.y) <= size.y / 2;
