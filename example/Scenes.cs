@@ -77,18 +77,22 @@ public static partial class Scenes
     static GunScriptable Gun(string name, int amount, float eltolás, float szórás, float speed, int damage, float firerate, GameObject bullet) =>
         Asset<GunScriptable>(name, g => { g.Name = name; g.Amount = amount; g.Eltolás = eltolás; g.Szórás = szórás; g.Speed = speed; g.Damage = damage; g.Firerate = firerate; g.BulletType = bullet; });
 
-    static GameObject BulletPrefab(string name, string tag, string[] destroyAt, string effect = null, int radius = 0, float pullForce = 0, string follow = null)
+    static GameObject BulletPrefab(string name, string tag, string[] destroyAt, string[] destroy, string effect = null, int radius = 0, float pullForce = 0, string follow = null)
     {
         var g = Engine.Prefab(Go(name, tag: tag));
         var hitEffect = Engine.Prefab(Go("HitEffect"));
-        g.Add<Bullet>(b => { b.Damage = 1; b.DestroyAtTags = destroyAt; b.DestroyTags = new string[0]; b.DestroyEffect = hitEffect; b.effect = effect; b.radius = radius; b.pullForce = pullForce; b.FollowTag = follow; });
+        g.Add<Bullet>(b => { b.Damage = 1; b.DestroyAtTags = destroyAt; b.DestroyTags = destroy; b.DestroyEffect = hitEffect; b.effect = effect; b.radius = radius; b.pullForce = pullForce; b.FollowTag = follow; });
         g.Add<Rigidbody2D>(r => r.gravityScale = 0);
         g.Add<CircleCollider2D>(c => { c.radius = 0.2f; c.isTrigger = true; });
         return g;
     }
 
     /// <summary>The enemies' bullets: they hurt the Player and stop on the ground and on a shield.</summary>
-    static GameObject EnemyBullet() => BulletPrefab("EnemyBullet", "EnemyBullet", new[] { "Player", "Ground", "Shield" });
+    static GameObject EnemyBullet() => BulletPrefab("EnemyBullet", "EnemyBullet", new[] { "Player", "Ground", "Shield" }, new string[0]);
+
+    /// <summary>The player's bullets: they hurt enemies, stop on the ground and on a shield, and remove the enemies' bullets they touch.</summary>
+    static GameObject PlayerBullet(string name, string effect = null, int radius = 0, float pullForce = 0, string follow = null) =>
+        BulletPrefab(name, "Bullet", new[] { "Enemy", "Ground", "Shield" }, new[] { "EnemyBullet" }, effect, radius, pullForce, follow);
 
     static Tilemap Ground(string name, GameObject holder, RuleTile tile, int fromX, int toX)
     {
@@ -186,11 +190,11 @@ public static partial class Scenes
         movement.CameraMaxX = 100000;
         shoot.Camera = camera;
 
-        var bullet = BulletPrefab("Bullet", "Bullet", new[] { "Enemy", "Ground", "Shield" });
+        var bullet = PlayerBullet("Bullet");
         upgrades.Pistol_ = Gun("Pistol", 1, 0, 2, 20, 2, 0.4f, bullet);
-        upgrades.EightWays_ = Gun("EightWays", 8, 45, 0, 12, 1, 0.8f, BulletPrefab("PullBullet", "Bullet", new[] { "Enemy", "Ground", "Shield" }, "Pull", 3, 10));
+        upgrades.EightWays_ = Gun("EightWays", 8, 45, 0, 12, 1, 0.8f, PlayerBullet("PullBullet", "Pull", 3, 10));
         upgrades.Shotgun_ = Gun("Shotgun", 5, 8, 4, 18, 1, 0.9f, bullet);
-        upgrades.Minigun_ = Gun("Minigun", 1, 0, 6, 22, 1, 0.1f, BulletPrefab("HomingBullet", "Bullet", new[] { "Enemy", "Ground", "Shield" }, "Homing", 6, 15, "Enemy"));
+        upgrades.Minigun_ = Gun("Minigun", 1, 0, 6, 22, 1, 0.1f, PlayerBullet("HomingBullet", "Homing", 6, 15, "Enemy"));
         upgrades.Sniper_ = Gun("Sniper", 1, 0, 0, 30, 6, 1.2f, bullet);
         UpgradeScriptable Up(string method, string desc) => Asset<UpgradeScriptable>(method, u => { u.WhatDoesItDo = method; u.Desc = desc; u.Icon = new Sprite(); });
         upgrades.Guns = new[] { Up("Pistol", "Pistol"), Up("EightWays", "Eight ways"), Up("Shotgun", "Shotgun"), Up("Minigun", "Minigun"), Up("Sniper", "Sniper") };

@@ -93,6 +93,11 @@ public class JobTests : Console_
         Assert.Equal(1, Count("HitEffect(Clone)"));
         Run("wait 1.02");
         Assert.Equal(0, Count("HitEffect(Clone)"));
+        Walk(-5);
+        Manager.PickUpGun(Upgrades.Sniper_);
+        var next = Engine.All<Bullet>().Where(b => b.name == "EnemyBullet(Clone)").OrderBy(b => b.transform.position.x).Last();
+        Run("aim -30 -7", "press Mouse0", "wait 2");
+        Assert.False(next);
     }
 
     [Fact]
@@ -146,7 +151,8 @@ public class JobTests : Console_
         Player.MaxHealth = Player.Health = 100;
         var enemies = Find<GameManager>("GameManager").Enemies;
         var bat = UnityEngine.Object.Instantiate(enemies[0], new Vector3(10, -3), Quaternion.identity);
-        var crab = UnityEngine.Object.Instantiate(enemies[1], new Vector3(-6, -7), Quaternion.identity);
+        var crab = UnityEngine.Object.Instantiate(enemies[1], new Vector3(-6, -8), Quaternion.identity);
+        Find<TerrainGeneration>("GameManager").Talaj.SetTile(new Vector3Int(-4, -8, 0), ScriptableObject.CreateInstance<Tile>());
         var golem = UnityEngine.Object.Instantiate(enemies[2], new Vector3(8, -8), Quaternion.identity).GetComponent<Golem>();
         Run("wait 0.04");
         Assert.Equal((-1f, true), (golem.Test.transform.localScale.x, golem.Shield.activeSelf));

@@ -108,6 +108,10 @@ public class RuleTests : Console_
         Assert.Equal(5, Player.Health);
         Run("wait 3");
         Assert.True(Player.Health < 5);
+        int before = Count("EnemyBullet(Clone)");
+        crab.GetComponent<EnemyData>().TakeDamage(4);
+        Run("wait 0.04");
+        Assert.Equal(before + 3, Count("EnemyBullet(Clone)"));
     }
 
     [Fact]
