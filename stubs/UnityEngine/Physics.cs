@@ -94,7 +94,8 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var colliders = Colliders();
-            var solids = colliders.Where(c => !c.isTrigger && !c.attachedRigidbody).ToList();
+            var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
+            var solids = colliders.Where((c, i) => !c.isTrigger && !bodies[i]).ToList();
             foreach (var body in Engine.All<Rigidbody2D>())
             {
                 body.current.y += Gravity * body.gravityScale * dt;
@@ -116,7 +117,7 @@ namespace UnityEngine
                 {
                     var (a, b) = (colliders[i], colliders[j]);
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     if ((!ra && !rb) || (ra && ra == rb) || !Overlap(a, b)) continue;
                     now.Add((a, b));
                     var message = touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
