@@ -81,12 +81,14 @@ public static partial class Scenes
     static GameObject Crab(GameObject bullet)
     {
         var g = Enemy("Crab", 4, 1, 1.2f, 1);
+        // Centred, so Crab's look half a unit below its position is at foot height.
+        g.GetComponent<BoxCollider2D>().offset = Vector2.zero;
         g.GetComponent<Animator>().On("Attack", 0.3f, "DealDamage").On("Death", 0, "Death").On("Death", 0.5f, "DestroyThis");
         g.Add<Crab>(c =>
         {
             c.Test = Go("Test", 0, 0, g).transform;
             c.ShootPos = Go("ShootPos", 0, 0.6f, g).transform;
-            c.Speed = 2; c.PreferDistance = 1.5f; c.JumpForce = 1; c.Radius = 10; c.Damage = 1; c.MaxCheckCooldown = 0.2f; c.MaxFirerate = 1.5f;
+            c.Speed = 2; c.PreferDistance = 1.5f; c.JumpForce = 5; c.Radius = 10; c.Damage = 1; c.MaxCheckCooldown = 0.2f; c.MaxFirerate = 1.5f;
             c.GunData = Gun("CrabGun", 3, 20, 0, 8, 1, 1, bullet);
         });
         return g;

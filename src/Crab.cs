@@ -187,12 +187,13 @@ public class Crab : MonoBehaviour
                 Test.transform.localScale = new Vector2(-Localscale.x, Localscale.y);
             }
 
-            Target.GetComponent<PlayerData>().GetDamage(Damage);
+            Player.GetComponent<PlayerData>().GetDamage(Damage);
         }
     }
     void Jump()
     {
-        // Adds to the current vertical speed instead of replacing it.
-        RigidBody2D.velocity += new Vector2(0, JumpForce);
+        // Sets the vertical speed rather than adding to it, so a block that stays ahead for
+        // several frames does not launch the crab higher.
+        RigidBody2D.velocity = new Vector2(RigidBody2D.velocity.x, JumpForce);
     }
 }

@@ -90,7 +90,7 @@ public class Golem : MonoBehaviour
 
     void AimFromEnemy_()
     {
-        Vector2 dir = Manager.Player.transform.position - ShootPos.transform.position;
+        Vector2 dir = Manager.Player.transform.position - transform.position;
         float ang = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
         for (int i = 0; i < GunData.Amount; i++)

@@ -16,7 +16,9 @@ public class Platform : MonoBehaviour
     }
     void OnTriggerExit2D(Collider2D collision)
     {
-        // Any object leaving, not only the player, turns the collider back on.
-        transform.parent.GetComponent<BoxCollider2D>().enabled = true;
+        if(collision.tag == "Player")
+        {
+            transform.parent.GetComponent<BoxCollider2D>().enabled = true;
+        }
     }
 }

@@ -83,8 +83,8 @@ public class Shoot : MonoBehaviour
                     // Resets the spread rotation to the bare aim.
                     ShootPos.rotation = Quaternion.Euler(0.0f, 0.0f, rotationZ - 90);
                     playerData.IndicatorAnimator.Play("Shoot");
-                    // The indicator speed uses the base Firerate only, without the upgrade.
-                    playerData.IndicatorAnimator.speed = 1f / GunData.Firerate;
+                    // The indicator runs for the real cooldown, upgrade included.
+                    playerData.IndicatorAnimator.speed = 1f / firerate;
                 }
             }
             else

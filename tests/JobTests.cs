@@ -151,13 +151,24 @@ public class JobTests : Console_
         Player.MaxHealth = Player.Health = 100;
         var enemies = Find<GameManager>("GameManager").Enemies;
         var bat = UnityEngine.Object.Instantiate(enemies[0], new Vector3(10, -3), Quaternion.identity);
-        var crab = UnityEngine.Object.Instantiate(enemies[1], new Vector3(-6, -8), Quaternion.identity);
+        var crab = UnityEngine.Object.Instantiate(enemies[1], new Vector3(-6, -7.4f), Quaternion.identity);
         Find<TerrainGeneration>("GameManager").Talaj.SetTile(new Vector3Int(-4, -8, 0), ScriptableObject.CreateInstance<Tile>());
         var golem = UnityEngine.Object.Instantiate(enemies[2], new Vector3(8, -8), Quaternion.identity).GetComponent<Golem>();
         Run("wait 0.04");
         Assert.Equal((-1f, true), (golem.Test.transform.localScale.x, golem.Shield.activeSelf));
         Assert.Contains(Engine.All<Bullet>(), b => b.transform.position.y > 10);
-        Run("wait 3.1");
+        // The crab hops the block once, not higher with each frame it sees it; the golem's later volleys aim at the player too.
+        float top = crab.transform.position.y;
+        var aimed = new System.Collections.Generic.List<Vector2>();
+        for (int i = 0; i < 155; i++)
+        {
+            Engine.Frame();
+            top = Math.Max(top, crab.transform.position.y);
+            aimed.AddRange(Engine.All<Bullet>().Where(b => b.transform.position.Equals(golem.transform.position)).Select(b => b.GetComponent<Rigidbody2D>().velocity));
+        }
+        Assert.InRange(top, -6, -5);
+        Assert.All(aimed, v => Assert.True(v.x < -7));
+        Assert.NotEmpty(aimed);
         Assert.False(golem.Shield.activeSelf);
         Assert.InRange(bat.transform.position.x, -5, 8);
         Assert.InRange(crab.transform.position.x, -2.5f, 2.5f);
