@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 public class Manager : MonoBehaviour
 {
     public GameObject Player;
-    private Shoot GunData;
+    private Shoot Shoot;
     private PlayerData PlayerData;
     private UpgradeManager UpgradeManager;
     public GameObject Cursor;
@@ -56,7 +56,7 @@ public class Manager : MonoBehaviour
     void Start()
     {
         GlobalVolume.profile = InGame;
-        GunData = GetComponent<Shoot>();
+        Shoot = GetComponent<Shoot>();
         PlayerData = Player.GetComponent<PlayerData>();
         UpgradeManager = GetComponent<UpgradeManager>();
         // Closing both menus here also resets timeScale to 1 and the InGame profile after a scene
@@ -71,7 +71,7 @@ public class Manager : MonoBehaviour
 
     public void PickUpGun(GunScriptable Gun)
     {
-        GunData.GunData = Gun;
+        Shoot.GunData = Gun;
     }
 
     public void Monolog(string Monolog)

@@ -159,7 +159,7 @@ public class TerrainGeneration : MonoBehaviour
 			// Enemies never appear in the first ten columns, keeping the start area clear.
 			if(e_spawnrate <= 0 && x > 10)
 			{
-				int EnemyINdex = Random.Range(0, GameManager.Enemies.Length);
+				int EnemyIndex = Random.Range(0, GameManager.Enemies.Length);
 				Vector2 spawnPos = Talaj.CellToWorld(new Vector3Int(x, max + 2, 0));
 				// Random.Range is re-evaluated on each loop check, so the group size is not a
 				// single uniform draw and can be zero.
@@ -167,7 +167,7 @@ public class TerrainGeneration : MonoBehaviour
 				{
 					Vector2 RandomPos = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
-					GameObject Enemy = Instantiate(GameManager.Enemies[EnemyINdex], spawnPos + RandomPos, Quaternion.identity);
+					GameObject Enemy = Instantiate(GameManager.Enemies[EnemyIndex], spawnPos + RandomPos, Quaternion.identity);
 					Enemy.transform.SetParent(GameManager.EnemyHolder.transform);
 				}
 				
