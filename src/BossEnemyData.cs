@@ -74,8 +74,8 @@ public class BossEnemyData : MonoBehaviour
     {
         // Bar width scales with max health: MaxHealth 300 gives a bar 30 units wide and 0.25 high.
         HealthSlider.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(MaxHealth / 10f, 0.25f);
-        // Float casts avoid integer division, so 150 of 300 gives 0.5 instead of 0.
-        HealthSlider.value = (float)Health / (float)MaxHealth;
+        // The float cast avoids integer division, so 150 of 300 gives 0.5 instead of 0.
+        HealthSlider.value = (float)Health / MaxHealth;
     }
 
     public void Upgrade()

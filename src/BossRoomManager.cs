@@ -21,9 +21,9 @@ public class BossRoomManager : MonoBehaviour
         if (collision.tag == "Player" && Started == false)
         {
             Started = true;
-            // Midpoint between Ajtó1 and Ajtó2 at height -7; the float casts keep halves, e.g. 10
+            // Midpoint between Ajtó1 and Ajtó2 at height -7; dividing by 2f keeps halves, e.g. 10
             // and 41 give 25.5.
-            GameObject Indicator = Instantiate(GameManager.BossIndicator, new Vector2(Ajtó2 - ((float)Ajtó2 - (float)Ajtó1) / 2f, -7), Quaternion.identity);
+            GameObject Indicator = Instantiate(GameManager.BossIndicator, new Vector2(Ajtó2 - (Ajtó2 - Ajtó1) / 2f, -7), Quaternion.identity);
             Manager.GetComponent<Movement>().CanMoveCamera = false;
             Manager.GetComponent<Movement>().LookAtThis.transform.position = new Vector2(Indicator.transform.position.x, Manager.GetComponent<Movement>().LookAtThis.transform.position.y);
             GameManager.InBossBattle = true;

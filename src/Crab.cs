@@ -44,7 +44,6 @@ public class Crab : MonoBehaviour
         BulletHolder = GameObject.Find("**Bullets**").transform;
         RigidBody2D = GetComponent<Rigidbody2D>();
         Player = Manager.Player.transform;
-        Localscale = new Vector2(Test.localScale.x, Test.localScale.y);
         Localscale = Test.localScale;
     }
 

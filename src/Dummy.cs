@@ -34,8 +34,7 @@ public class Dummy : MonoBehaviour
 
     private void Shoot()
     {
-        Vector2 direction = ShootAngle;
-        float rotationZ = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+        float rotationZ = Mathf.Atan2(ShootAngle.y, ShootAngle.x) * Mathf.Rad2Deg;
 
         for (int i = 0; i < GunData.Amount; i++)
         {

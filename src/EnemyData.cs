@@ -80,7 +80,7 @@ public class EnemyData : MonoBehaviour
     {
         // Bar width grows with max health: 50 max health gives a width of 5.
         HealthSlider.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(MaxHealth / 10f, 0.25f);
-        HealthSlider.value = (float)Health / (float)MaxHealth;
+        HealthSlider.value = (float)Health / MaxHealth;
     }
 
     public void DestroyThis()

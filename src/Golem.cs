@@ -122,8 +122,7 @@ public class Golem : MonoBehaviour
     /// </summary>
     void AimAbovePlayer_()
     {
-        Vector2 dir = ShootAngle;
-        float ang = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+        float ang = Mathf.Atan2(ShootAngle.y, ShootAngle.x) * Mathf.Rad2Deg;
 
         for (int i = 0; i < GunData.Amount; i++)
         {

@@ -81,7 +81,7 @@ public class PlayerData : MonoBehaviour
     private void CheckForData()
     {
         HealthSlider.transform.parent.GetComponent<RectTransform>().sizeDelta = new Vector2(MaxHealth / 10f, 0.25f);
-        HealthSlider.value = (float)Health / (float)MaxHealth;
+        HealthSlider.value = (float)Health / MaxHealth;
     }
 
     private void Die()
